@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SwitchScene : MonoBehaviour
+{
+    public string sceneName;
+}
