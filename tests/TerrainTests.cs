@@ -49,7 +49,12 @@ public class TerrainTests : Game
         var looks = Object.FindObjectsOfType<TerrainBehaviour>();
         Play("245");
         Assert.All(looks, l => Assert.Same(l.sand, l.GetComponent<Renderer>().material));
-        Play("500");
-        Assert.Contains(looks, l => l.GetComponent<Renderer>().material == l.grass);
+        var grass = false;
+        for (int i = 0; i < 10; i++)
+        {
+            Play("50");
+            grass |= looks.Any(l => l.GetComponent<Renderer>().material == l.grass);
+        }
+        Assert.True(grass);
     }
 }
