@@ -20,7 +20,8 @@ public static class Program
     public static bool Play(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || !int.TryParse(words[0], out var frames))
+        if (words.Length == 0 || !int.TryParse(words[0], out var frames)
+            || words.Skip(1).Any(word => word.Split('=') is [_, var value] && !float.TryParse(value, CultureInfo.InvariantCulture, out _)))
         {
             return false;
         }

@@ -67,6 +67,19 @@ public class DangerTests : Game
         }
         Assert.Contains(0.3f, scales);
         Assert.Equal(1, scales.Last());
+        Load("Level");
+        Player.position = new Vector3(25, 1, 59);
+        for (int i = 0; i < 100 && Time.timeScale == 1; i++)
+        {
+            Play("1");
+        }
+        Assert.Equal(0.3f, Time.timeScale);
+        foreach (var bullet in Object.FindObjectsOfType<Bullet>())
+        {
+            Object.Destroy(bullet.gameObject);
+        }
+        Play("2");
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]

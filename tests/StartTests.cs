@@ -49,6 +49,8 @@ public class StartTests : Game
         Assert.Equal(4.9, Player.position.z, 2);
         Assert.Equal(1, Player.position.y, 3);
         Assert.Equal(1, Player.forward.z, 3);
+        Assert.False(Program.Play("50 Vertical=x"));
+        Assert.Equal(4.9, Player.position.z, 2);
     }
 
     [Fact]

@@ -122,6 +122,13 @@ public class WayTests : Game
         Play("20");
         Assert.Equal(x, Player.position.x, 3);
         Assert.Equal(18.5, crate.position.x, 1);
+        Load("Level");
+        crate = Find("Crate").transform;
+        Player.position = new Vector3(14, 1, 58);
+        Play("10");
+        Object.Destroy(Scenes.player.gameObject);
+        Play("10");
+        Assert.Equal(14.2, crate.position.x, 1);
     }
 
     [Fact]

@@ -163,6 +163,10 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
+            if (destroyed)
+            {
+                throw new System.InvalidOperationException("The " + GetType().Name + " has been destroyed but is still accessed.");
+            }
             return gameObject.GetComponent<T>();
         }
 

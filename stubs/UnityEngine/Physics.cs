@@ -134,7 +134,7 @@ namespace UnityEngine
             {
                 Send(a, b, "Enter");
             }
-            foreach (var (a, b) in contacts.Except(now).Where(p => p.Item1.gameObject.activeInHierarchy))
+            foreach (var (a, b) in contacts.Except(now).Where(p => p.Item1.gameObject.activeInHierarchy && p.Item2.gameObject.activeInHierarchy))
             {
                 Send(a, b, "Exit");
             }

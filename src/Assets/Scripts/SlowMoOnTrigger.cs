@@ -16,6 +16,7 @@ public class SlowMoOnTrigger : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        slowMoCausers.RemoveAll(go => go == null);
         if (slowMoCausers.Count > 0)
         {
             Time.timeScale = slowTimeScale;

@@ -31,6 +31,7 @@ public class TransportbandScroller : MonoBehaviour
         transportMaterial.mainTextureOffset = offset;
 
         // Apply movement to colliders
+        ridingBodies.RemoveAll(body => body == null);
         foreach(Rigidbody ridingBody in ridingBodies)
         {
             if(ridingBody.GetComponent<Movement>() == null)
