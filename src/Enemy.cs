@@ -32,9 +32,9 @@ public class Enemy : MonoBehaviour
             var playerDir = player.transform.position - transform.position;
 
             var dir = playerDir.normalized;
-            var flattenedGoDir = new Vector2(playerDir.x, playerDir.z);
+            var flattenedPlayerDir = new Vector2(playerDir.x, playerDir.z);
 
-            if (flattenedGoDir.magnitude > minRange && flattenedGoDir.magnitude < maxRange)
+            if (flattenedPlayerDir.magnitude > minRange && flattenedPlayerDir.magnitude < maxRange)
             {
                 timer -= Time.deltaTime;
                 if (timer < 0 && shoots)
@@ -55,8 +55,8 @@ public class Enemy : MonoBehaviour
                 }
             }
 
-            var flattenedDir = flattenedGoDir.normalized;
-            if (flattenedGoDir.magnitude > 1f)
+            var flattenedDir = flattenedPlayerDir.normalized;
+            if (flattenedPlayerDir.magnitude > 1f)
             {
                 transform.forward = new Vector3(flattenedDir.x, 0, flattenedDir.y);
             }

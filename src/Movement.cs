@@ -220,10 +220,10 @@ public class Movement : MonoBehaviour
     {
         if (other.transform.GetComponent<Checkpoint>() != null)
         {
-            RespawnManager gm = FindObjectOfType<RespawnManager>();
-            if (gm != null)
+            RespawnManager respawnManager = FindObjectOfType<RespawnManager>();
+            if (respawnManager != null)
             {
-                gm.SaveState(transform.position);
+                respawnManager.SaveState(transform.position);
             }
         }
         if (other.transform.GetComponent<CameraTurnZone>() != null)

@@ -38,10 +38,10 @@ public class RespawnManager : MonoBehaviour
 			}
 		}
 
-		var t = FindObjectOfType<CameraFollow>();
-		if (t != null)
+		var cameraFollow = FindObjectOfType<CameraFollow>();
+		if (cameraFollow != null)
 		{
-			t.transform.position = player.transform.position;
+			cameraFollow.transform.position = player.transform.position;
 		}
 	}
 

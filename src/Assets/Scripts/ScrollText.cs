@@ -6,7 +6,7 @@ public class ScrollText : MonoBehaviour
 {
     private Text text;
     private string[] parts;
-    private string[] hexParts;
+    private string[] binaryParts;
     private float timer;
 
     // Start is called before the first frame update
@@ -16,7 +16,7 @@ public class ScrollText : MonoBehaviour
         parts = text.text.Split(' ');
         text.text = "";
 
-        hexParts = new string[parts.Length];
+        binaryParts = new string[parts.Length];
         for(int i = 0; i < parts.Length; i++)
         {
             string newText = "";
@@ -24,7 +24,7 @@ public class ScrollText : MonoBehaviour
             {
                 newText += Random.value < 0.5f ? "1" : "0";
             }
-            hexParts[i] = newText;
+            binaryParts[i] = newText;
         }
     }
 
@@ -46,7 +46,7 @@ public class ScrollText : MonoBehaviour
                 }
                 else
                 {
-                    newText += hexParts[i];
+                    newText += binaryParts[i];
                 }
                 if(i != parts.Length - 1)
                 {

@@ -6,7 +6,7 @@ public class Water : MonoBehaviour
 
     private GenerateTerrain water;
     private float[,] waterLevel;
-    private float[,] temp;
+    private float[,] flows;
     private int dim;
 
     // Start is called before the first frame update
@@ -15,7 +15,7 @@ public class Water : MonoBehaviour
         water = GetComponent<GenerateTerrain>();
         dim = water.chunkSize * water.numChunks;
         waterLevel = new float[dim, dim];
-        temp = new float[dim, dim];
+        flows = new float[dim, dim];
 
         // Testing
         waterLevel[5, 5] += 30;
@@ -36,7 +36,7 @@ public class Water : MonoBehaviour
                     flow += getFlow(x, y, 0, 1);
                     flow += getFlow(x, y, -1, 0);
                     flow += getFlow(x, y, 0, -1);
-                    temp[x, y] = flow;
+                    flows[x, y] = flow;
                 }
             }
 
@@ -44,7 +44,7 @@ public class Water : MonoBehaviour
             {
                 for(int y = 0; y < dim; y++)
                 {
-                    waterLevel[x, y] += temp[x, y];
+                    waterLevel[x, y] += flows[x, y];
                     if(waterLevel[x,y] < 0)
                     {
                         waterLevel[x, y] = 0;
