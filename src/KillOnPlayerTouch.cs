@@ -4,16 +4,14 @@ public class KillOnPlayerTouch : MonoBehaviour
 {
     private void OnTriggerEnter(Collider other)
     {
-        Movement player;
-        if ((player = other.GetComponent<Movement>()) is { })
+        if (other.GetComponent<Movement>() is { } player)
         {
             Destroy(player.gameObject);
         }
     }
     private void OnCollisionEnter(Collision other)
     {
-        Movement player;
-        if((player = other.collider.GetComponent<Movement>()) is { })
+        if(other.collider.GetComponent<Movement>() is { } player)
         {
             Destroy(player.gameObject);
         }
